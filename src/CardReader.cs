@@ -54,7 +54,7 @@ namespace AE.RalreLia.IdCard
             {
                 throw new ToolkitException(
                     "cardReaderName must not be null or empty",
-                    ToolkitExceptionCode.IllegalArgument);
+                    ErrorCodes.E_INVALID_ARGUMENT);
             }
 
             _name = cardReaderName;
