@@ -331,6 +331,17 @@ static int finger_matches(int index, int id)
     return 0;
 }
 
+/* A fresh nonce: a keyed digest of a counter and the time. */
+static void new_nonce(char out[33])
+{
+    char seed[64], ts[21];
+    unsigned char d[32];
+    now_utc(ts);
+    snprintf(seed, sizeof seed, "%lu%s", ++nonce_counter, ts);
+    digest(seed, strlen(seed), server_key, d);
+    hex(d, 16, out);
+}
+
 /* Builds the signed XML answer: the envelope around body, and a signature over Message. */
 static int respond(const char *service, const char *action, const char *requestId, int card,
                    const char *body, void **out, int *outLen)
@@ -339,10 +350,7 @@ static int respond(const char *service, const char *action, const char *requestI
     char ts[21], nonce[33], sig[65];
     unsigned char d[32];
     now_utc(ts);
-    sb_fmt(&b, "%lu%s", ++nonce_counter, ts);
-    digest(b.p, b.n, server_key, d);
-    hex(d, 16, nonce);
-    b.n = 0;
+    new_nonce(nonce);
     sb_str(&b, "<Response><Message><Header>");
     sb_el(&b, "Service", service);
     sb_el(&b, "Action", action);
@@ -678,13 +686,9 @@ EXPORT int PrepareRequest(int handle, const char *requestId, void **response, in
     int rc = handle ? card_at(handle) : (initialized ? OK : NOT_INITIALIZED);
     if (rc) return rc;
     if (!requestId || !*requestId) return INVALID_PARAMETER;
-    unsigned char d[32];
     char nonce[33];
     sb_t b = {0};
-    sb_fmt(&b, "%s%lu", requestId, ++nonce_counter);
-    digest(b.p, b.n, server_key, d);
-    hex(d, 16, nonce);
-    b.n = 0;
+    new_nonce(nonce);
     sb_str(&b, "<Request>");
     sb_el(&b, "RequestID", requestId);
     sb_el(&b, "Nonce", nonce);
