@@ -1069,8 +1069,12 @@ EXPORT int XadesSignEx(const SigningContext *ctx, const char *xml, const char *s
         sb_t b = {0};
         xml_tail(s, ts, tail);
         if (ctx->packagingMode == ENVELOPING) {
+            /* An XML declaration stays in front of the enveloping Signature element. */
+            char *end = strncmp((char *)d, "<?xml", 5) == 0 ? strstr((char *)d, "?>") : NULL;
+            size_t decl = end ? (size_t)(end + 2 - (char *)d) : 0;
+            sb_add(&b, d, decl);
             sb_str(&b, SIG_OPEN "<Object>");
-            sb_add(&b, d, n);
+            sb_add(&b, d + decl, n - decl);
             sb_str(&b, "</Object>");
             sb_str(&b, tail);
         }
@@ -1112,10 +1116,12 @@ EXPORT int XadesVerify(const VerificationContext *ctx, const char *xml,
     char *p = strstr((char *)d, SIG_OPEN);
     rc = SIGNATURE_INVALID;
     if (p && strncmp(p + o, "<Object>", 8) == 0) {
-        size_t start = p - (char *)d + o + 8;
-        if (n >= start + 9 + SIG_TAIL_LEN && !parse_tail((char *)d + n - SIG_TAIL_LEN, SIG_TAIL_LEN, s, ts)
-            && strncmp((char *)d + n - SIG_TAIL_LEN - 9, "</Object>", 9) == 0)
-            rc = file_verify(d + start, n - SIG_TAIL_LEN - 9 - start, s, ts, report, length);
+        size_t at = p - (char *)d, start = at + o + 8, end = n - SIG_TAIL_LEN - 9;
+        if (n >= start + 9 + SIG_TAIL_LEN && !parse_tail((char *)d + end + 9, SIG_TAIL_LEN, s, ts)
+            && strncmp((char *)d + end, "</Object>", 9) == 0) {
+            memmove(d + at, d + start, end - start);
+            rc = file_verify(d, at + end - start, s, ts, report, length);
+        }
     }
     else if (p && !parse_tail(p + o, n - (p - (char *)d) - o, s, ts)) {
         size_t at = p - (char *)d, cut = o + SIG_TAIL_LEN;

@@ -20,6 +20,7 @@ namespace AE.RalreLia.IdCard.Tests
             Assert.Equal("1.0.0", toolkit.GetToolkitVersion());
             toolkit.Cleanup();
             Fails(1, () => toolkit.GetToolkitVersion());
+            // Started again for the session's own clean-up.
             new Toolkit(true, string.Empty);
         }
 
