@@ -394,14 +394,12 @@ static int read_file(const char *path, unsigned char **data, size_t *n)
     return OK;
 }
 
-static int write_file(const char *path, const void *d, size_t n, const void *d2, size_t n2,
-                      const void *d3, size_t n3)
+static int write_file(const char *path, const void *d, size_t n, const void *d2, size_t n2)
 {
     FILE *f = path ? fopen(path, "wb") : NULL;
     if (!f) return FILE_WRITE;
     fwrite(d, 1, n, f);
     fwrite(d2, 1, n2, f);
-    fwrite(d3, 1, n3, f);
     return fclose(f) == 0 ? OK : FILE_WRITE;
 }
 
@@ -424,6 +422,24 @@ static int file_verify(const void *d, size_t n, const unsigned char sig[32], con
     file_signature(d, n, t, expected);
     if (memcmp(expected, sig, 32) != 0) return SIGNATURE_INVALID;
     return give_str(t, report, reportLen);
+}
+
+/* A detached signature: the file signature followed by the signing time. */
+static void detached_sign(const void *d, size_t n, const char *ts, void **signature,
+                          int *signatureLength)
+{
+    unsigned char *out = malloc(52);
+    file_signature(d, n, ts, out);
+    memcpy(out + 32, ts, 20);
+    give(out, 52, signature, signatureLength);
+}
+
+static int detached_verify(const void *d, size_t n, const unsigned char *signature,
+                           int signatureLength, void **report, int *reportLen)
+{
+    return signature && signatureLength == 52
+           ? file_verify(d, n, signature, (const char *)signature + 32, report, reportLen)
+           : SIGNATURE_INVALID;
 }
 
 static int signing_time_answer(const char *service, const char *ts, void **out, int *outLen)
@@ -1021,7 +1037,7 @@ EXPORT int PadesSignEx(const SigningContext *ctx, const char *pdf, const char *s
     sb_t t = {0};
     sb_str(&t, PDF_MARK);
     sb_fmt(&t, "%s %s Reason=%s; Location=%s\n", h, ts, params->signReason, params->signerLocation);
-    rc = write_file(signedPdf, d, n, t.p, t.n, "", 0);
+    rc = write_file(signedPdf, d, n, t.p, t.n);
     free(d);
     free(t.p);
     return rc ? rc : signing_time_answer("PadesSign", ts, response, length);
@@ -1058,15 +1074,10 @@ EXPORT int XadesSignEx(const SigningContext *ctx, const char *xml, const char *s
     int rc = context_pin(ctx, attemptsLeft);
     if (rc || (rc = read_file(xml, &d, &n))) return rc;
     now_utc(ts);
-    file_signature(d, n, ts, s);
-    if (ctx->packagingMode == DETACHED) {
-        unsigned char *out = malloc(52);
-        memcpy(out, s, 32);
-        memcpy(out + 32, ts, 20);
-        give(out, 52, signature, signatureLength);
-    }
+    if (ctx->packagingMode == DETACHED) detached_sign(d, n, ts, signature, signatureLength);
     else {
         sb_t b = {0};
+        file_signature(d, n, ts, s);
         xml_tail(s, ts, tail);
         if (ctx->packagingMode == ENVELOPING) {
             /* An XML declaration stays in front of the enveloping Signature element. */
@@ -1089,7 +1100,7 @@ EXPORT int XadesSignEx(const SigningContext *ctx, const char *xml, const char *s
                 sb_add(&b, d + close - 2, n - close + 2);
             }
         }
-        if (!rc) rc = write_file(signedXml, b.p, b.n, "", 0, "", 0);
+        if (!rc) rc = write_file(signedXml, b.p, b.n, "", 0);
         free(b.p);
     }
     free(d);
@@ -1107,9 +1118,7 @@ EXPORT int XadesVerify(const VerificationContext *ctx, const char *xml,
     int rc = read_file(xml, &d, &n);
     if (rc) return rc;
     if (ctx->isDeattached) {
-        rc = signature && signatureLength == 52
-             ? file_verify(d, n, signature, (const char *)signature + 32, report, length)
-             : SIGNATURE_INVALID;
+        rc = detached_verify(d, n, signature, signatureLength, report, length);
         free(d);
         return rc;
     }
@@ -1135,17 +1144,14 @@ EXPORT int XadesVerify(const VerificationContext *ctx, const char *xml,
 EXPORT int CadesSignEx(const SigningContext *ctx, const char *input, void **signature,
                        int *signatureLength, int *attemptsLeft, void **response, int *length)
 {
-    unsigned char *d, *out;
+    unsigned char *d;
     size_t n;
     char ts[21];
     int rc = context_pin(ctx, attemptsLeft);
     if (rc || (rc = read_file(input, &d, &n))) return rc;
     now_utc(ts);
-    out = malloc(52);
-    file_signature(d, n, ts, out);
-    memcpy(out + 32, ts, 20);
+    detached_sign(d, n, ts, signature, signatureLength);
     free(d);
-    give(out, 52, signature, signatureLength);
     return signing_time_answer("CadesSign", ts, response, length);
 }
 
@@ -1159,9 +1165,7 @@ EXPORT int CadesVerify(const VerificationContext *ctx, const char *input,
     if (!initialized) return NOT_INITIALIZED;
     int rc = read_file(input, &d, &n);
     if (rc) return rc;
-    rc = signature && signatureLength == 52
-         ? file_verify(d, n, signature, (const char *)signature + 32, report, length)
-         : SIGNATURE_INVALID;
+    rc = detached_verify(d, n, signature, signatureLength, report, length);
     free(d);
     return rc;
 }
