@@ -68,8 +68,8 @@ namespace AE.RalreLia.IdCard.DataModels
         public ReadOnlyCollection<byte> AuthenticationCertificate
         {
             // Wraps the stored array without copying it, so callers see the decoded bytes but
-            // cannot change them.
-            get { return Array.AsReadOnly(_authenticationCertificate); }
+            // cannot change them. Null when the response had no such certificate.
+            get { return _authenticationCertificate == null ? null : Array.AsReadOnly(_authenticationCertificate); }
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace AE.RalreLia.IdCard.DataModels
         /// </summary>
         public ReadOnlyCollection<byte> SigningCertificate
         {
-            get { return Array.AsReadOnly(_signingCertificate); }
+            get { return _signingCertificate == null ? null : Array.AsReadOnly(_signingCertificate); }
         }
     }
 }

@@ -186,8 +186,8 @@ namespace AE.RalreLia.IdCard.DataModels
         public ReadOnlyCollection<byte> CardHolderPhoto
         {
             // Read-only wrapper over the decoded array; no copy is made, so the bytes cannot be
-            // changed through it.
-            get { return Array.AsReadOnly(_cardHolderPhoto); }
+            // changed through it. Null when the response had no photo.
+            get { return _cardHolderPhoto == null ? null : Array.AsReadOnly(_cardHolderPhoto); }
         }
 
         /// <summary>
@@ -195,7 +195,7 @@ namespace AE.RalreLia.IdCard.DataModels
         /// </summary>
         public ReadOnlyCollection<byte> HolderSignatureImage
         {
-            get { return Array.AsReadOnly(_cardHolderSignatureImage); }
+            get { return _cardHolderSignatureImage == null ? null : Array.AsReadOnly(_cardHolderSignatureImage); }
         }
     }
 }

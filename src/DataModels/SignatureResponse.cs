@@ -37,9 +37,8 @@ namespace AE.RalreLia.IdCard.DataModels
 
         public ReadOnlyCollection<byte> Signature
         {
-            // Array.AsReadOnly throws ArgumentNullException when _signature is null, that is, when
-            // the response had no Signature element.
-            get { return Array.AsReadOnly(_signature); }
+            // Null when the response had no Signature element.
+            get { return _signature == null ? null : Array.AsReadOnly(_signature); }
         }
     }
 }

@@ -250,8 +250,8 @@ namespace AE.RalreLia.IdCard.DataModels
 
         public ReadOnlyCollection<byte> DetachedSignature
         {
-            // Throws ArgumentNullException for instances built without a detached signature.
-            get { return Array.AsReadOnly(_detachedSignature); }
+            // Null for instances built without a detached signature.
+            get { return _detachedSignature == null ? null : Array.AsReadOnly(_detachedSignature); }
         }
     }
 }

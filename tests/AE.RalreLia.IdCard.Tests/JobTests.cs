@@ -186,6 +186,7 @@ namespace AE.RalreLia.IdCard.Tests
             {
                 var signedXml = xml + "." + mode + ".xml";
                 var response = Reader.XadesSign(Context(mode), xml, signedXml);
+                Assert.Null(response.DetachedSignature);
                 Assert.Equal(BodyValue(response.XmlString, "SigningTime"),
                     Reader.XadesVerify(new VerificationContext(), signedXml, null));
             }

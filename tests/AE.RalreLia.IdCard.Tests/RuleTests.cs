@@ -75,6 +75,17 @@ namespace AE.RalreLia.IdCard.Tests
             Assert.Null(data.ModifiablePublicData);
             Assert.Null(data.HomeAddress);
             Assert.Null(data.WorkAddress);
+            Assert.Null(data.CardHolderPhoto);
+            Assert.Null(data.HolderSignatureImage);
+        }
+
+        [Fact]
+        public void MissingSignatureOrCertificateReadsAsNull()
+        {
+            Assert.Null(new SignatureResponse(string.Format(Envelope, string.Empty)).Signature);
+            var certificates = new CardCertificates(string.Format(Envelope,
+                "<AuthenticationCertificate>AQID</AuthenticationCertificate>"));
+            Assert.Null(certificates.SigningCertificate);
         }
 
         [Theory]
