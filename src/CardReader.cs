@@ -91,7 +91,7 @@ namespace AE.RalreLia.IdCard
         {
             // Zero is the disconnected value (DISCONNECTED_HANDLE_VALUE); any other value counts
             // as an open native handle.
-            return (_handle != 0);
+            return (_handle != DISCONNECTED_HANDLE_VALUE);
         }
 
         /// <summary>

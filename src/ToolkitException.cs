@@ -19,7 +19,7 @@ namespace AE.RalreLia.IdCard
         // This is the error code returned from the Toolkit.
         int _code = ErrorCodes.E_UNSPECIFIED_ERROR;
         // This holds the Pin verification attempts left if pin is not verified.
-        int _attemptsLeft = -1;
+        int _attemptsLeft = UNDEFINED;
 
         public ToolkitException() : base() { }
 

@@ -22,7 +22,7 @@ namespace AE.RalreLia.IdCard.DataModels
             }
             catch (XmlException)
             {
-                throw new ToolkitException(INVALID_XML_FORMAT_MESSAGE + " - parsing failed", 1002);
+                throw new ToolkitException(INVALID_XML_FORMAT_MESSAGE + " - parsing failed", ErrorCodes.E_INVALID_XML_FORMAT);
             }
         }
 
@@ -35,7 +35,7 @@ namespace AE.RalreLia.IdCard.DataModels
             {
                 if (element == null)
                 {
-                    throw new ToolkitException(INVALID_XML_FORMAT_MESSAGE + " - '" + elementName + "' element must not be null", 1002);
+                    throw new ToolkitException(INVALID_XML_FORMAT_MESSAGE + " - '" + elementName + "' element must not be null", ErrorCodes.E_INVALID_XML_FORMAT);
                 }
             }
 
@@ -47,7 +47,7 @@ namespace AE.RalreLia.IdCard.DataModels
                 var tagName = element != null ? element.Name.LocalName : null;
                 if (tagName == null || !tagName.Equals(expectedTagName))
                 {
-                    throw new ToolkitException(INVALID_XML_FORMAT_MESSAGE + " - expected tag name '" + expectedTagName + "' but was '" + tagName + "'", 1002);
+                    throw new ToolkitException(INVALID_XML_FORMAT_MESSAGE + " - expected tag name '" + expectedTagName + "' but was '" + tagName + "'", ErrorCodes.E_INVALID_XML_FORMAT);
                 }
             }
 
@@ -58,7 +58,7 @@ namespace AE.RalreLia.IdCard.DataModels
             {
                 if (string.IsNullOrEmpty(value))
                 {
-                    throw new ToolkitException(INVALID_XML_FORMAT_MESSAGE + " - '" + name + "' must not be null or empty", 1002);
+                    throw new ToolkitException(INVALID_XML_FORMAT_MESSAGE + " - '" + name + "' must not be null or empty", ErrorCodes.E_INVALID_XML_FORMAT);
                 }
             }
         }
