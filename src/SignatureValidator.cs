@@ -56,7 +56,7 @@ namespace AE.RalreLia.IdCard
 
             int certificateLength = 0;
             int certificateChainLength = 0;
-            int attemptsLeft = -1;
+            int status = -1;
             ToolkitResponseData responseData = new ToolkitResponseData();
 
             try
@@ -68,10 +68,10 @@ namespace AE.RalreLia.IdCard
                 var byteArray = System.Text.Encoding.UTF8.GetBytes(toolkitResponse);
                 toolkitResponse = System.Text.Encoding.Default.GetString(byteArray);
                 ToolkitAssert.Success(NativeMethods.VerifyVGResponseNative(true, toolkitResponse, _certificateData, certificateLength,
-                    _certificateChain, certificateChainLength, _chainValidation, ref attemptsLeft, ref verificationResult,
+                    _certificateChain, certificateChainLength, _chainValidation, ref status, ref verificationResult,
                     ref verificationResultLength, ref responseData),
                     false,
-                    attemptsLeft,
+                    status,
                     verificationResult,
                     verificationResultLength);
 

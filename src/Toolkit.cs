@@ -148,30 +148,30 @@ namespace AE.RalreLia.IdCard
         public CardReader GetReaderWithRalreLia()
         {
             string readerName = null;
-            string cardNumber = null;
+            string readerSerialNumber = null;
 
             IntPtr readerNameBuffer = IntPtr.Zero;
-            IntPtr cardNumberBuffer = IntPtr.Zero;
+            IntPtr readerSerialNumberBuffer = IntPtr.Zero;
 
             int readerNameBufferLength = 0;
-            int cardNumberBufferLength = 0;
+            int readerSerialNumberBufferLength = 0;
 
             try
             {
                 ToolkitAssert.Success(NativeMethods.GetReaderWithRalreLiaNative(
                     ref readerNameBuffer, ref readerNameBufferLength,
-                    ref cardNumberBuffer, ref cardNumberBufferLength));
+                    ref readerSerialNumberBuffer, ref readerSerialNumberBufferLength));
                 if (readerNameBufferLength > 0)
                 {
                     readerName = Marshal.PtrToStringAnsi(readerNameBuffer, readerNameBufferLength);
                 }
 
-                if (cardNumberBufferLength > 0)
+                if (readerSerialNumberBufferLength > 0)
                 {
-                    cardNumber = Marshal.PtrToStringAnsi(cardNumberBuffer, cardNumberBufferLength);
+                    readerSerialNumber = Marshal.PtrToStringAnsi(readerSerialNumberBuffer, readerSerialNumberBufferLength);
                 }
 
-                return new CardReader(readerName, cardNumber);
+                return new CardReader(readerName, readerSerialNumber);
             }
             catch (ToolkitException)
             {
@@ -189,10 +189,10 @@ namespace AE.RalreLia.IdCard
                     readerNameBuffer = IntPtr.Zero;
                 }
 
-                if (cardNumberBuffer != IntPtr.Zero)
+                if (readerSerialNumberBuffer != IntPtr.Zero)
                 {
-                    Toolkit.FreeMemory(cardNumberBuffer);
-                    cardNumberBuffer = IntPtr.Zero;
+                    Toolkit.FreeMemory(readerSerialNumberBuffer);
+                    readerSerialNumberBuffer = IntPtr.Zero;
                 }
             }
         }
@@ -386,24 +386,24 @@ namespace AE.RalreLia.IdCard
         public DataProtectionKey GetDataProtectionKey()
         {
             byte[] dataProtectionKey = null;
-            string userId = null;
-            string password = null;
+            string modulus = null;
+            string exponent = null;
 
             IntPtr keyBuffer = IntPtr.Zero;
-            IntPtr userIdBuffer = IntPtr.Zero;
-            IntPtr passwordBuffer = IntPtr.Zero;
+            IntPtr modulusBuffer = IntPtr.Zero;
+            IntPtr exponentBuffer = IntPtr.Zero;
 
             int keyLength = 0;
-            int userIdLength = 0;
-            int passwordLength = 0;
+            int modulusLength = 0;
+            int exponentLength = 0;
 
             try
             {
                 ToolkitAssert.Success(
                     NativeMethods.GetDataProtectionKeyNative(
                         ref keyBuffer, ref keyLength,
-                        ref userIdBuffer, ref userIdLength,
-                        ref passwordBuffer, ref passwordLength));
+                        ref modulusBuffer, ref modulusLength,
+                        ref exponentBuffer, ref exponentLength));
 
                 if (keyLength > 0)
                 {
@@ -411,17 +411,17 @@ namespace AE.RalreLia.IdCard
                     Marshal.Copy(keyBuffer, dataProtectionKey, 0, keyLength);
                 }
 
-                if (userIdLength > 0)
+                if (modulusLength > 0)
                 {
-                    userId = Marshal.PtrToStringAnsi(userIdBuffer, userIdLength);
+                    modulus = Marshal.PtrToStringAnsi(modulusBuffer, modulusLength);
                 }
 
-                if (passwordLength > 0)
+                if (exponentLength > 0)
                 {
-                    password = Marshal.PtrToStringAnsi(passwordBuffer, passwordLength);
+                    exponent = Marshal.PtrToStringAnsi(exponentBuffer, exponentLength);
                 }
 
-                return new DataProtectionKey(dataProtectionKey, userId, password);
+                return new DataProtectionKey(dataProtectionKey, modulus, exponent);
             }
             catch (ToolkitException)
             {
@@ -439,16 +439,16 @@ namespace AE.RalreLia.IdCard
                     keyBuffer = IntPtr.Zero;
                 }
 
-                if (userIdBuffer != IntPtr.Zero)
+                if (modulusBuffer != IntPtr.Zero)
                 {
-                    Toolkit.FreeMemory(userIdBuffer);
-                    userIdBuffer = IntPtr.Zero;
+                    Toolkit.FreeMemory(modulusBuffer);
+                    modulusBuffer = IntPtr.Zero;
                 }
 
-                if (passwordBuffer != IntPtr.Zero)
+                if (exponentBuffer != IntPtr.Zero)
                 {
-                    Toolkit.FreeMemory(passwordBuffer);
-                    passwordBuffer = IntPtr.Zero;
+                    Toolkit.FreeMemory(exponentBuffer);
+                    exponentBuffer = IntPtr.Zero;
                 }
             }
         }
