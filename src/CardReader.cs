@@ -749,7 +749,7 @@ namespace AE.RalreLia.IdCard
                 // gives "3,7,8,2,".
                 foreach (var f in fingerIndex)
                 {
-                    if (Convert.ToInt32(f) != 0)
+                    if (f != 0)
                     {
                         finalFingerData += Convert.ToString(f, CultureInfo.InvariantCulture);
                         finalFingerData += ",";
