@@ -1,12 +1,5 @@
 using System;
-using System.Reflection;
-using AE.RalreLia.IdCard.DataModels;
 using System.Runtime.InteropServices;
-using System.CodeDom;
-using System.Net.Security;
-using System.Net.Sockets;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 
 namespace AE.RalreLia.IdCard
 {

@@ -1,7 +1,5 @@
 using System.Runtime.InteropServices;
 
-using AE.RalreLia.IdCard.Internal;
-
 namespace AE.RalreLia.IdCard
 {
     /// <summary>

@@ -1,11 +1,3 @@
-using System;
-using System.Linq;
-using System.CodeDom;
-using System.Net.Security;
-using System.Net.Sockets;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
-
 namespace AE.RalreLia.IdCard.DataModels
 {
     /// <summary>
